@@ -99,12 +99,9 @@ namespace Transfers.MobileDroid.Helpers
         private int _compressionQuality = 100;
 
         public bool UseFrontCamera { get; set; }
-        public SurfaceOrientation Orientation { get; set; }
+        public global::Android.Content.Res.Orientation Orientation { get; set; }
         public string InitialMessage { get; set; }
         public LayoutMode LayoutMode { get; set; }
-        /// <summary>
-        /// Appended straight onto the external files path in GetFilePath with no separator added.
-        /// </summary>
         public string PicturesDirectory { get; set; } = "CameraPics";
         public string ImageNamePrefix { get; set; } = "";
 
@@ -193,7 +190,7 @@ namespace Transfers.MobileDroid.Helpers
                 // Zero means no orientation was requested, so the screen keeps its default
                 // orientation.
                 if (_request.Orientation != 0)
-                    RequestedOrientation = _request.Orientation == SurfaceOrientation.Portrait
+                    RequestedOrientation = _request.Orientation == global::Android.Content.Res.Orientation.Portrait
                         ? Android.Content.PM.ScreenOrientation.Portrait
                         : Android.Content.PM.ScreenOrientation.Landscape;
 
@@ -792,8 +789,7 @@ namespace Transfers.MobileDroid.Helpers
 
         private string GetFilePath()
         {
-            // The directory name is joined straight to the path, not as a sub-path.
-            string directory = System.IO.Path.Combine(Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath + _request.PicturesDirectory);
+            string directory = System.IO.Path.Combine(Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath, _request.PicturesDirectory);
             if (!System.IO.Directory.Exists(directory))
                 System.IO.Directory.CreateDirectory(directory);
 

@@ -6,7 +6,7 @@ using Java.Lang;
 using System.Collections.Generic;
 using System.Linq;
 using Transfers.MobileDroid.Activities.Transfer;
-using TransferModels;
+using static Transfers.MobileDroid.TransferModels;
 using Object = Java.Lang.Object;
 
 namespace Transfers.MobileDroid.Helpers

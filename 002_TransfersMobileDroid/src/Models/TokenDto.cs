@@ -16,7 +16,7 @@ namespace Transfers.MobileDroid.Models
         public string Username { get; set; }
         public string Role { get; set; }
         public string FullName { get; set; }
-        public List<ZoneDto> Zones { get; set; }
+        public List<Zone> Zones { get; set; }
         public MobileSettingsDto MobileSettings { get; set; }
         /// <summary>
         /// Nullable checks are disabled in this file, so any reference member here may arrive null
@@ -31,9 +31,6 @@ namespace Transfers.MobileDroid.Models
         public string SelectedLocation { get;  set; }
     }
 
-    /// <summary>
-    /// This type is not the one the Zones list holds; that list is typed by ZoneDto.
-    /// </summary>
     public class Zone
     {
         public int Id { get; set; }
