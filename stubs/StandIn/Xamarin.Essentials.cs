@@ -56,10 +56,9 @@ namespace Xamarin.Essentials
 
     public class Location
     {
-        public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; Timestamp = DateTimeOffset.UtcNow; }
+        public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public DateTimeOffset Timestamp { get; set; }
     }
 
     public class GeolocationRequest

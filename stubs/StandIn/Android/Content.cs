@@ -50,7 +50,7 @@ namespace Android.Content.PM
 {
     public enum Permission { Denied = -1, Granted = 0 }
 
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+    public enum ScreenOrientation { Landscape = 0, Portrait = 1 }
 
     public class PackageManager : Java.Lang.Object
     {

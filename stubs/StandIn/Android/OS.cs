@@ -1,7 +1,6 @@
 // Stand-in for Mono.Android's Android.OS, Android.Util and Android.Manifest.
 using System;
 using System.Collections.Generic;
-using StandIn;
 
 namespace Android
 {
@@ -52,8 +51,6 @@ namespace Android.Util
     public class DisplayMetrics : Java.Lang.Object
     {
         public float Density { get; set; } = 3f;
-        public int WidthPixels { get; set; } = Device.ScreenWidth;
-        public int HeightPixels { get; set; } = Device.ScreenHeight;
     }
 
     public class TypedValue : Java.Lang.Object

@@ -21,9 +21,8 @@ namespace Android.Views
     {
         IOnClickListener onClickListener;
 
-        public View(Context context) { Context = context; }
+        public View(Context context) { }
 
-        public Context Context { get; }
         public virtual int Id { get; set; }
         public virtual ViewStates Visibility { get; set; }
         public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
