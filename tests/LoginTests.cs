@@ -46,13 +46,14 @@ namespace Transfers.Tests
         }
 
         [Theory]
-        [InlineData("", "driver123", true, true, "Username or password is empty")]
-        [InlineData("driver", "driver123", false, true, "Please check internet connection")]
-        [InlineData("driver", "wrong", true, true, "Incorrect login details. Please try again")]
-        [InlineData("driver", "driver123", true, false, "Request timeout. Check your internet connection")]
-        public void FailedLoginStaysOnTheLoginScreen(string username, string password, bool online, bool serverUp, string toast)
+        [InlineData("", "driver123", true, "up", "Username or password is empty")]
+        [InlineData("driver", "driver123", false, "up", "Please check internet connection")]
+        [InlineData("driver", "wrong", true, "up", "Incorrect login details. Please try again")]
+        [InlineData("driver", "driver123", true, "down", "Request timeout. Check your internet connection")]
+        [InlineData("driver", "driver123", true, "localhost:5080/", "Request timeout. Check your internet connection")]
+        public void FailedLoginStaysOnTheLoginScreen(string username, string password, bool online, string server, string toast)
         {
-            Preferences.Set("apiUrl", serverUp ? serverUrl : FreeUrl());
+            Preferences.Set("apiUrl", server == "up" ? serverUrl : server == "down" ? FreeUrl() : server);
             if (!online)
                 Device.Access = NetworkAccess.None;
 

@@ -69,7 +69,7 @@ namespace Transfers.MobileDroid.Activities
 
                 var task = new Task(() =>
                 {
-                    CheckInternet();
+                    RunOnUiThread(() => CheckInternet());
                 });
 
                 task.Start();
@@ -191,6 +191,11 @@ namespace Transfers.MobileDroid.Activities
             catch (Exception e)
             {
                 LocalVars.LogError("Error: " + e.Message, "TryLogin LoginActivity");
+                RunOnUiThread(() =>
+                {
+                    UserDialogs.Instance.HideLoading();
+                    Toast.MakeText(this, "Request timeout. Check your internet connection", ToastLength.Short).Show();
+                });
             }
         }
 

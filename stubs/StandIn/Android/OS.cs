@@ -48,6 +48,11 @@ namespace Android.Util
 {
     public enum ComplexUnitType { Px = 0, Dip = 1 }
 
+    public class AndroidRuntimeException : Java.Lang.RuntimeException
+    {
+        public AndroidRuntimeException(string name) : base(name) { }
+    }
+
     public class DisplayMetrics : Java.Lang.Object
     {
         public float Density { get; set; } = 3f;

@@ -41,6 +41,13 @@ namespace Android.Views
         }
 
         public T FindViewById<T>(int id) where T : View => (T)Find(id);
+
+        // Views may only be changed on the UI thread, which on the host is whoever holds the UI lock.
+        internal static void CheckThread()
+        {
+            if (!System.Threading.Monitor.IsEntered(Device.UiLock))
+                throw new Android.Util.AndroidRuntimeException("Only the original thread that created a view hierarchy can touch its views.");
+        }
         internal virtual View Find(int id) => Id == id ? this : null;
 
         public interface IOnClickListener
@@ -100,7 +107,7 @@ namespace Android.Views
         internal sealed class SurfaceHolder : ISurfaceHolder
         {
             internal readonly List<ISurfaceHolderCallback> callbacks = new List<ISurfaceHolderCallback>();
-            public void AddCallback(ISurfaceHolderCallback callback) => callbacks.Add(callback);
+            public void AddCallback(ISurfaceHolderCallback callback) { if (!callbacks.Contains(callback)) callbacks.Add(callback); }
             public void RemoveCallback(ISurfaceHolderCallback callback) => callbacks.Remove(callback);
             public void SetType(SurfaceType type) { }
         }

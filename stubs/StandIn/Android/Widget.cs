@@ -24,8 +24,9 @@ namespace Android.Widget
 
     public class TextView : View
     {
+        string text;
         public TextView(Context context) : base(context) { }
-        public string Text { get; set; }
+        public string Text { get => text; set { CheckThread(); text = value; } }
     }
 
     public class EditText : TextView
@@ -42,7 +43,7 @@ namespace Android.Widget
     {
         internal int imageResource;
         public ImageView(Context context) : base(context) { }
-        public virtual void SetImageResource(int resId) => imageResource = resId;
+        public virtual void SetImageResource(int resId) { CheckThread(); imageResource = resId; }
         public virtual void SetScaleType(ScaleType scaleType) { }
 
         public sealed class ScaleType : Java.Lang.Object
