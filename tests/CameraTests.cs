@@ -155,6 +155,25 @@ namespace Transfers.Tests
         }
 
         [Fact]
+        public void LeavingTheCameraScreenReleasesTheCameraUntilItComesBack()
+        {
+            var photo = GetPhoto(new CameraRequest { UseFrontCamera = true });
+
+            Device.Launch(typeof(CallerActivity));
+            Assert.False(Device.Cameras[1].Open);
+            Device.Back();
+            Assert.IsType<CustomCameraActivity>(Device.Current);
+            var parameters = Device.Cameras[1].Parameters;
+            Assert.Equal((1280, 720), (parameters.PictureSize.Width, parameters.PictureSize.Height));
+
+            Device.Launch(typeof(CallerActivity));
+            Android.Hardware.Camera.Open(1);
+            Device.Back();
+            var error = Assert.IsType<CameraException>(photo.Exception.InnerException);
+            Assert.Equal(CameraErrorType.CameraOpenError, error.ErrorType);
+        }
+
+        [Fact]
         public void FailuresEndThePhotoTask()
         {
             Device.Refused.Add(Android.Manifest.Permission.Camera);

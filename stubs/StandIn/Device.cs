@@ -213,8 +213,8 @@ namespace StandIn
         {
             lock (UiLock)
             {
-                if (from != null && from == Current && from.resumed)
-                    Pause(from);
+                if (Current is { resumed: true } top)
+                    Pause(top);
                 var activity = (Activity)Activator.CreateInstance(intent.component);
                 activity.Intent = intent;
                 if (requestCode >= 0)
@@ -228,10 +228,14 @@ namespace StandIn
             }
         }
 
+        // Every activity is full screen, so a paused one is hidden and its surfaces are destroyed.
         static void Pause(Activity activity)
         {
             activity.resumed = false;
             activity.Pause();
+            foreach (var surface in Views<SurfaceView>(activity.content))
+                foreach (var callback in surface.holder.callbacks.ToList())
+                    callback.SurfaceDestroyed(surface.holder);
         }
 
         static void Resume(Activity activity)
@@ -257,6 +261,7 @@ namespace StandIn
                 if (top && activity.resumed)
                     Pause(activity);
                 stack.Remove(activity);
+                activity.Destroy();
                 Show("finished: " + activity.GetType().Name);
                 if (activity.requester != null && stack.Contains(activity.requester))
                     activity.requester.DeliverResult(activity.requestCode, activity.resultCode, activity.resultData);

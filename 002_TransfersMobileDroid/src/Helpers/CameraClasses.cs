@@ -262,8 +262,9 @@ namespace Transfers.MobileDroid.Helpers
         protected override void OnResume()
         {
             base.OnResume();
-            // Callbacks and click handlers are added here and removed in OnPause, so they are
-            // attached at most once while the screen is visible.
+            // Click handlers are added here and removed in OnPause, so they are attached at most
+            // once while the screen is visible. The holder adds the surface callback only once; it
+            // stays until OnDestroy, so SurfaceDestroyed releases the camera when the screen leaves.
             _surface.Holder.AddCallback(this);
             _shootButton.Click += ShootButtonOnClick;
             _manualButton.Click += _manualButton_Click;
@@ -273,10 +274,15 @@ namespace Transfers.MobileDroid.Helpers
         protected override void OnPause()
         {
             base.OnPause();
-            _surface.Holder.RemoveCallback(this);
             _shootButton.Click -= ShootButtonOnClick;
             _manualButton.Click -= _manualButton_Click;
             btnFlashlight.Click -= BtnFlashlight_Click;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            _surface?.Holder.RemoveCallback(this);
         }
 
         /// <summary>
@@ -310,9 +316,9 @@ namespace Transfers.MobileDroid.Helpers
         public void SurfaceCreated(ISurfaceHolder holder)
         {
             // The camera is reopened here because SurfaceDestroyed releases it when the screen
-            // leaves.
-            if (_camera == null)
-                OpenCamera();
+            // leaves. If it cannot be opened, OpenCamera has already finished the screen.
+            if (_camera == null && !OpenCamera())
+                return;
             try
             {
                 _camera.SetPreviewDisplay(holder);
@@ -326,6 +332,10 @@ namespace Transfers.MobileDroid.Helpers
 
         public void SurfaceChanged(ISurfaceHolder holder, global::Android.Graphics.Format format, int width, int height)
         {
+            // No camera means the screen has already finished with an error.
+            if (_camera == null)
+                return;
+
             _surfaceChangedCount++;
 
             // The preview has to be stopped before its size and parameters are changed.
@@ -341,9 +351,10 @@ namespace Transfers.MobileDroid.Helpers
 
             // A preview size is only chosen when no configuration is in progress. An exact match
             // with the surface or requested size wins. Otherwise the size with the nearest aspect
-            // ratio is used.
+            // ratio is used. The size chosen on an earlier call is dropped first.
             if (!_surfaceConfiguring)
             {
+                _previewSize = null;
                 foreach (var size in _previewSizes)
                 {
                     if (size.Width == width && size.Height == height)

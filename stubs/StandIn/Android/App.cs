@@ -43,6 +43,7 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
+        protected virtual void OnDestroy() { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
         public virtual void OnBackPressed() => Finish();
@@ -50,6 +51,7 @@ namespace Android.App
         internal void Create() => OnCreate(null);
         internal void Resume() => OnResume();
         internal void Pause() => OnPause();
+        internal void Destroy() => OnDestroy();
         internal void DeliverResult(int code, Result result, Intent data) => OnActivityResult(code, result, data);
 
         public virtual void SetContentView(int layoutResID) => content = LayoutInflater.From(this).Inflate(layoutResID, null);
