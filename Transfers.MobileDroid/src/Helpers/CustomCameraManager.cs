@@ -110,7 +110,7 @@ namespace Transfers.MobileDroid.Helpers
 
                 // Front camera counts too, so a device with only a front camera is treated as
                 // available.
-                if ((int)Build.VERSION.SdkInt >= 9)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Gingerbread)
                     hasCamera |= packageManager.HasSystemFeature(PackageManager.FeatureCameraFront);
 
                 return hasCamera;

@@ -18,7 +18,7 @@ namespace Android
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { R = 30 }
+    public enum BuildVersionCodes { Gingerbread = 9, R = 30 }
 
     public class Build
     {
