@@ -80,7 +80,7 @@ namespace Transfers.MobileDroid.Activities
                     Finish();
                 }
 
-                btnLogin.Click += (e, i) =>
+                btnLogin.Click += (sender, args) =>
                 {
                     if (!NetworkHelper.isConnected())
                     {

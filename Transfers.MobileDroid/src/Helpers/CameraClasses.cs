@@ -716,7 +716,7 @@ namespace Transfers.MobileDroid.Helpers
             // Example: 4000x3000 with a cap of 1000 gives ratio 0.25 and a target of 1000x750.
             int originalSize = Math.Max(bfo.OutWidth, bfo.OutHeight);
             if (_request.MaxWidthOrHeight > 0 && originalSize > _request.MaxWidthOrHeight)
-                ratio = (float) _request.MaxWidthOrHeight/(float) originalSize;
+                ratio = (float) _request.MaxWidthOrHeight/originalSize;
 
             var width = (int) (bfo.OutWidth*ratio);
             var height = (int) (bfo.OutHeight*ratio);
@@ -876,10 +876,9 @@ namespace Transfers.MobileDroid.Helpers
         {
             try
             {
-                // This checks for a flash, not for a camera.
-                var isCameraAvailable = this.ApplicationContext.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureCameraFlash);
+                var isFlashAvailable = this.ApplicationContext.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureCameraFlash);
 
-                if(isCameraAvailable == false)
+                if(isFlashAvailable == false)
                 {
                     Android.App.AlertDialog alert = new Android.App.AlertDialog.Builder(this).Create();
                     alert.SetTitle("Error!");
@@ -889,21 +888,21 @@ namespace Transfers.MobileDroid.Helpers
                     return;
                 }
 
-                var camera = _camera.GetParameters();
+                var parameters = _camera.GetParameters();
 
                 // Torch mode keeps the light on continuously; the button label shows the action
                 // the next tap will take.
                 if (FlashLightOn)
                 {
-                    camera.FlashMode = Camera.Parameters.FlashModeOff;
-                    _camera.SetParameters(camera);
+                    parameters.FlashMode = Camera.Parameters.FlashModeOff;
+                    _camera.SetParameters(parameters);
                     FlashLightOn = false;
                     btnFlashlight.Text = "LIGHT ON";
                 }
                 else
                 {
-                    camera.FlashMode = Camera.Parameters.FlashModeTorch; ;
-                    _camera.SetParameters(camera);
+                    parameters.FlashMode = Camera.Parameters.FlashModeTorch;
+                    _camera.SetParameters(parameters);
                     FlashLightOn = true;
                     btnFlashlight.Text = "LIGHT OFF";
                 }

@@ -63,7 +63,7 @@ namespace Transfers.MobileDroid.Helpers
                     AlertDialog.Builder builder = new AlertDialog.Builder(mContext);
                     builder.SetTitle("Confirm");
                     builder.SetMessage(mItems[position].Identyfier);
-                    builder.SetPositiveButton("Remove", (senderAlert, argss) =>
+                    builder.SetPositiveButton("Remove", (senderAlert, args) =>
                     {
                         _dialog.Dismiss();
                         // Removes the first vehicle whose Order equals the tapped one; with
@@ -71,7 +71,7 @@ namespace Transfers.MobileDroid.Helpers
                         mItems.Remove(mItems.Where(x => x.Order == mItems[position].Order).FirstOrDefault());
                         ((VehicleAuditActivity)mContext).ReloadListView(mItems);
                     });
-                    builder.SetNeutralButton("Cancel", (senderAlert, argss) =>
+                    builder.SetNeutralButton("Cancel", (senderAlert, args) =>
                     {
                         _dialog.Dismiss();
                     });
