@@ -811,8 +811,7 @@ namespace Transfers.MobileDroid.Helpers
 
             // A GUID name keeps each photo's file name unique.
             string file = prefix + Guid.NewGuid().ToString() + ".jpg";
-            string filePath = System.IO.Path.Combine(directory, file);
-            return filePath;
+            return System.IO.Path.Combine(directory, file);
         }
 
         private (int rotation, bool frontCameraFix) GetDisplayRotationFix()

@@ -28,17 +28,16 @@ namespace Transfers.MobileDroid.Helpers
         }
 
         /// <summary>
-        /// Item and id are both the vehicle's Order converted to int; the conversion throws if
-        /// Order isn't convertible.
+        /// Item and id are both the vehicle's Order.
         /// </summary>
         public override Object GetItem(int position)
         {
-            return System.Convert.ToInt32(mItems[position].Order);
+            return mItems[position].Order;
         }
 
         public override long GetItemId(int position)
         {
-            return System.Convert.ToInt32(mItems[position].Order);
+            return mItems[position].Order;
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
